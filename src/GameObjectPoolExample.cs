@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Takes one instance from the "Explosions" pool at the origin on every frame.
+/// </summary>
+public class GameObjectPoolExample : MonoBehaviour {
+	void Start(){
+	}
+
+	void Update() {
+		GameObjectPool pool = GameObjectPool.GetPool("Explosions");
+		Transform explosion = pool.GetInstance(Vector3.zero);
+	}
+}
