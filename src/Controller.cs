@@ -26,6 +26,8 @@ public class Controller : MonoBehaviour {
     public int proSwarmId;
     private string[] achIds;
 
+    // In-app items: unlimited dynamite, then unlimited time (CompletePurchase index 1, 2).
+    public string[] inAppIds = { "unlimiteddynamite", "unlimitedtime" };
     public string androidProPackageName;
     public string iosProAppleId;
 
@@ -107,7 +109,6 @@ public class Controller : MonoBehaviour {
 
     void OnDisable()
     {
-        // Removing a handler that was never added leaves a C# event unchanged.
         KTInApp.SharedController().KTPurchaseSuccessful -= PurchaseSuccessful;
         KTInApp.SharedController().KTPurchaseFailed -= PurchaseFailed;
         KTInApp.SharedController().KTRestorePurchaseSuccessful -= RestoreSuccessful;
@@ -121,6 +122,10 @@ public class Controller : MonoBehaviour {
 	private IEnumerator SetupInAppIds()
 	{
 		yield return new WaitForSeconds(1.0f);
+		KTInApp.SharedController().KTPurchaseSuccessful += PurchaseSuccessful;
+		KTInApp.SharedController().KTPurchaseFailed += PurchaseFailed;
+		KTInApp.SharedController().KTRestorePurchaseSuccessful += RestoreSuccessful;
+		KTInApp.SharedController().KTRestorePurchaseFailed += RestoreFailed;
 	}
     
     #region InAppPurchase Callbacks
@@ -128,6 +133,7 @@ public class Controller : MonoBehaviour {
     void PurchaseSuccessful(string productId)
     {
         print("purchase success of " + productId);
+        CompletePurchase(System.Array.IndexOf(inAppIds, productId) + 1);
     }
 
     void PurchaseFailed(string error)
@@ -143,6 +149,7 @@ public class Controller : MonoBehaviour {
     void RestoreSuccessful(string productId)
     {
         print("restore success of " + productId);
+        CompletePurchase(System.Array.IndexOf(inAppIds, productId) + 1);
     }
     #endregion
 	
@@ -177,10 +184,12 @@ public class Controller : MonoBehaviour {
 	
 	public void PurchaseUnlimitedDynamite()
 	{
+		KTInApp.SharedController().PurchaseProduct(inAppIds[0]);
 	}
 	
 	public void PurchaseUnlimitedTime()
 	{
+		KTInApp.SharedController().PurchaseProduct(inAppIds[1]);
 	}
 	
 	public void RestorePurchases()
