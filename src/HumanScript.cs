@@ -85,6 +85,16 @@ public class HumanScript : MonoBehaviour {
 		}
 	}
 	
+	void OnBecameVisible()
+	{
+		ChangeVisibility(true);
+	}
+	
+	void OnBecameInvisible()
+	{
+		StartCoroutine(ConfirmChangeVisibility());
+	}
+	
 	void AddExplosionForce(Vector3 pos)
 	{
 		isExploding = true;
