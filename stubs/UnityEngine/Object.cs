@@ -258,9 +258,6 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return gameObjectValue.particleSystem; } }
 
 		public T GetComponent<T>() where T : Component { return gameObjectValue.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return gameObjectValue.GetComponentsInChildren<T>(); }
-		public bool CompareTag(string t) { return gameObjectValue.CompareTag(t); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectValue.SendMessage(methodName, value, options); }
 
 		// A copy for Instantiate; engine components with collections of their own copy them here.

@@ -17,7 +17,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (Camera c in Engine.Components<Camera>())
-					if (c.enabled && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera"))
+					if (c.enabled && c.gameObject.activeInHierarchy && c.gameObject.CompareTag("MainCamera"))
 						return c;
 				return null;
 			}

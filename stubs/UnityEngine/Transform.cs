@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine's Transform (UnityEngine): position and rotation, local and world,
 // and the hierarchy. There is no scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentValue;
 		internal List<Transform> children = new List<Transform>();
@@ -33,7 +32,6 @@ namespace UnityEngine
 		public Transform root { get { return parentValue ? parentValue.root : this; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Transform FindChild(string name)
 		{
