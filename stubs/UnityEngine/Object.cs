@@ -75,9 +75,7 @@ namespace UnityEngine
 			go.activeSelfValue = original.activeSelf;
 			map[original] = go;
 			map[original.transform] = go.transform;
-			go.transform.parentValue = parent;
-			if (parent)
-				parent.children.Add(go.transform);
+			go.transform.parent = parent;
 			go.transform.localPosition = original.transform.localPosition;
 			go.transform.localRotation = original.transform.localRotation;
 			foreach (Component c in original.components)
