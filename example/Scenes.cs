@@ -138,12 +138,14 @@ public static class Scenes
 		sounds.timeIncrementSound = Clip("time");
 		sounds.waterClip = Clip("water");
 
-		GameObject goat = Make("Goat", new Vector3(10, 0.6f, 10));
+		// The goat's pivot is below its middle, so its centre of mass is above the pivot.
+		GameObject goat = Make("Goat", new Vector3(10, 0.5f, 10));
 		goat.tag = "Player";
 		goat.AddComponent<Rigidbody>().mass = 20;
 		CapsuleCollider capsule = goat.AddComponent<CapsuleCollider>();
 		capsule.radius = 0.5f;
 		capsule.height = 1.2f;
+		capsule.center = new Vector3(0, 0.1f, 0);
 		GoatController goatController = goat.AddComponent<GoatController>();
 		goatController.model = Make("Model", Vector3.zero, goat.transform);
 		Animated(goatController.model, "jumpDown", "idle", "run", "turnLeft", "turnRight", "explode", "death", "angry", "walk", "jump", "attack");
@@ -163,13 +165,14 @@ public static class Scenes
 		for (int i = 0; i < 9; i++)
 			goatController.effects[i] = Make("Effect" + i, Vector3.zero, goat.transform);
 
-		// The camera rides with the goat; its opening spin of 36 steps of 2.5 degrees ends behind it.
+		// The camera rides with the goat and follows its model; its opening spin of 36 steps of 2.5
+		// degrees ends behind it.
 		GameObject cam = Make("Main Camera", new Vector3(-6, 2, 0), goat.transform);
 		cam.tag = "MainCamera";
 		cam.transform.localEulerAngles = new Vector3(0, 90.5f, 0);
 		cam.AddComponent<Camera>();
 		CameraScript follow = cam.AddComponent<CameraScript>();
-		follow.target = goat.transform;
+		follow.target = goatController.model.transform;
 		follow.speed = 3;
 
 		foreach (string name in new[] { "Carrot", "Barrel" })

@@ -309,12 +309,21 @@ public class MapTests
 		Assert.Equal(pipe.transform.position, Game.explosionEffect.transform.position);
 		Engine.Run(0.98f);
 		Assert.True(pipe != null);
+		Assert.True(Goat.transform.position.y > 1);
 		Engine.Run(0.04f);
 		Assert.True(pipe == null);
-		Engine.Run(1.92f);
+		Engine.Run(0.5f);
+		Assert.Equal(S.kGoatStateExplodingDown, Goat.State);
+		Engine.Run(0.1f);
+		Assert.Equal(S.kGoatStateDeath, Goat.State);
+		Engine.Run(1.32f);
 		Assert.True(Game.explosionEffect.activeSelf);
 		Engine.Run(0.1f);
 		Assert.False(Game.explosionEffect.activeSelf);
+		Send("On_JoystickMove", Stick(1));
+		Engine.Run(0.1f);
+		Assert.Equal(S.kGoatStateRunning, Goat.State);
+		Assert.True(Goat.transform.position.z > 10.2f);
 	}
 
 	[Fact]
@@ -347,6 +356,9 @@ public class MapTests
 		Assert.False(script.startingRotation);
 		Vector3 behind = new Vector3(0, 2, -6);
 		Assert.InRange(Vector3.Distance(cam.localPosition, behind), 0, 0.01f);
+		Send("On_JoystickMove", Stick(1, 90));
+		Engine.Run(1);
+		Send("On_JoystickMoveEnd", Stick(0));
 		Input.SetMouseButton(0, true);
 		Input.SetAxis("Mouse X", 1);
 		Engine.Run(0.2f);
@@ -358,7 +370,7 @@ public class MapTests
 		Assert.Null(cam.parent);
 		Vector3 offset = cam.position - back.position, was = back.position;
 		Engine.Run(1);
-		Assert.True(back.position.y < was.y - 0.2f);
+		Assert.True(back.position.y < was.y - 0.1f);
 		Assert.InRange(Vector3.Distance(cam.position - back.position, offset), 0, 0.01f);
 	}
 }

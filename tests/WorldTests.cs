@@ -121,15 +121,18 @@ public class WorldTests
 	public void PersonWalksTurnsAndStopsOnTouch()
 	{
 		Host.Load("GamePlayScene1");
-		GameObject man = Person(new Vector3(10, 1, 25));
+		Goat.position = new Vector3(30, 0.5f, 10);
+		GameObject man = Person(new Vector3(10, 1, 25)), chased = Person(new Vector3(30, 1, 12));
 		Engine.Run(1f);
 		Assert.Equal(25.98f, man.transform.position.z, 1);
+		// The goat runs into him from behind as he walks on.
+		Host.Find("GameController").SendMessage("On_JoystickMove", new MovingJoystick { joystickAxis = new Vector2(0, 1), joystickValue = new Vector2(0, 2) });
+		Until(() => Score != "Score: 0");
+		Assert.Equal("Score: 15", Score);
+		Assert.Null(chased.rigidbody);
+		Assert.False(chased.GetComponent<HumanScript>().enabled);
 		Engine.Run(9f);
 		Assert.NotEqual(0f, man.transform.eulerAngles.y, 0);
-		Touch(man, new Vector3(10, 1, 10.8f));
-		Assert.Equal("Score: 15", Score);
-		Assert.Null(man.rigidbody);
-		Assert.False(man.GetComponent<HumanScript>().enabled);
 	}
 
 	[Fact]
@@ -310,12 +313,12 @@ public class WorldTests
 		pallet.layer = 13;
 		pallet.AddComponent<PalletScript>().movingPallet = true;
 		Engine.Run(1.5f);
-		Assert.Equal(5.5f, Goat.position.y, 1);
+		Assert.InRange(Goat.position.y, 5.5f, 5.6f);
 		Assert.True(pallet.transform.position.y > 4);
 		Goat.position = new Vector3(14, 5.5f, 10);
 		Engine.Run(1f);
 		Assert.True(pallet.transform.position.y <= 0);
-		Assert.Equal(0.6f, Goat.position.y, 1);
+		Assert.Equal(0.5f, Goat.position.y, 1);
 		Transform heli = Heli(true, new Vector3(15, 0.5f, 10)).transform;
 		Until(() => heli.position.y >= 8);
 		Until(() => heli.position.y <= 0);

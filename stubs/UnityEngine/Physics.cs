@@ -30,7 +30,9 @@ namespace UnityEngine
 	{
 		public float radius = 0.5f;
 		public float height = 2f;
+		public Vector3 center;
 
+		internal override Vector3 Center { get { return center; } }
 		internal override Vector3 Size { get { return new Vector3(2 * radius, Math.Max(height, 2 * radius), 2 * radius); } }
 	}
 
@@ -61,10 +63,11 @@ namespace UnityEngine
 				velocity += force / mass * Time.deltaTime;
 		}
 
-		// A push away from the position that falls off to nothing at the radius.
+		// A push on the centre of mass (its collider's centre) away from the position that falls off
+		// to nothing at the radius.
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
 		{
-			Vector3 away = transform.position - explosionPosition;
+			Vector3 away = (collider ? collider.bounds.center : transform.position) - explosionPosition;
 			float falloff = 1f - away.magnitude / explosionRadius;
 			if (falloff > 0)
 				AddForce(away.normalized * explosionForce * falloff);
@@ -168,11 +171,13 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Moves the bodies, then sends the messages of contacts that began or (solid) ended.
+		// Moves the bodies, then sends the messages of contacts that began or (solid) ended. A body
+		// whose move was cut short touches what it ran into in that step, though that moves on later.
 		internal static void Step()
 		{
 			float dt = Time.deltaTime;
 			List<Collider> colliders = Colliders();
+			var pressed = new HashSet<KeyValuePair<Collider, Collider>>();
 			foreach (Rigidbody body in Engine.Components<Rigidbody>())
 			{
 				if (body.isKinematic || !body.gameObject.activeInHierarchy)
@@ -181,6 +186,7 @@ namespace UnityEngine
 					body.velocity += gravity * dt;
 				Collider own = body.collider;
 				bool solid = own && own.enabled && !own.isTrigger, grounded = false;
+				var stops = new List<GameObject>();
 				for (int axis = 0; axis < 3; axis++)
 				{
 					if ((body.constraints & (RigidbodyConstraints)(2 << axis)) != 0)
@@ -196,10 +202,13 @@ namespace UnityEngine
 						for (int k = 0; k < 3; k++)
 							if (k != axis && (a.min[k] >= b.max[k] - Slack || b.min[k] >= a.max[k] - Slack))
 								across = false;
+						float was = move;
 						if (across && move > 0 && a.max[axis] <= b.min[axis] + Slack)
 							move = Math.Min(move, b.min[axis] - a.max[axis]);
 						else if (across && move < 0 && a.min[axis] >= b.max[axis] - Slack)
 							move = Math.Max(move, b.max[axis] - a.min[axis]);
+						if (move != was)
+							stops.Add(other.gameObject);
 					}
 					if (move != free)
 					{
@@ -210,6 +219,12 @@ namespace UnityEngine
 					p[axis] += move;
 					body.transform.position = p;
 				}
+				foreach (Collider other in colliders)
+					if (stops.Contains(other.gameObject) && Touch(own.bounds, other.bounds))
+					{
+						pressed.Add(new KeyValuePair<Collider, Collider>(own, other));
+						pressed.Add(new KeyValuePair<Collider, Collider>(other, own));
+					}
 				if (grounded)
 				{
 					var slide = new Vector3(body.velocity.x, 0, body.velocity.z);
@@ -225,9 +240,9 @@ namespace UnityEngine
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider a = colliders[i], b = colliders[j];
-					if (a.gameObject == b.gameObject || !Attached(a) && !Attached(b) || !Touch(a.bounds, b.bounds))
-						continue;
 					var pair = new KeyValuePair<Collider, Collider>(a, b);
+					if (a.gameObject == b.gameObject || !Attached(a) && !Attached(b) || !Touch(a.bounds, b.bounds) && !pressed.Contains(pair))
+						continue;
 					touching.Add(pair);
 					if (!contacts.Contains(pair))
 						began.Add(pair);
