@@ -133,6 +133,11 @@ public class WorldTests
 		Assert.False(chased.GetComponent<HumanScript>().enabled);
 		Engine.Run(9f);
 		Assert.NotEqual(0f, man.transform.eulerAngles.y, 0);
+		// Play goes on once he is off screen.
+		string clock = GameController.SharedController().timeLabel.text;
+		Goat.position = new Vector3(30, 0.5f, 40);
+		Engine.Run(1f);
+		Assert.NotEqual(clock, GameController.SharedController().timeLabel.text);
 	}
 
 	[Fact]
