@@ -38,7 +38,7 @@ public class AnimalScript : MonoBehaviour {
 				direc = transform.TransformDirection(Vector3.left);
 			}	
 			
-			transform.Translate(direc * Time.deltaTime * 4.0f);
+			transform.Translate(direc * Time.deltaTime * 4.0f, Space.World);
 		}
 	}
 	
@@ -58,7 +58,8 @@ public class AnimalScript : MonoBehaviour {
 				animToPlay = "roar";
 			}			
 			animation.Play(animToPlay);
-			StartCoroutine(ToggleHit());
+			StopCoroutine("ToggleHit");
+			StartCoroutine("ToggleHit");
 			GoatController.SharedController().Hit(transform.name);
 		}
 	}

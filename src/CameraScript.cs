@@ -34,11 +34,11 @@ public class CameraScript : MonoBehaviour {
 		if(startingRotation)
 		{
 			// Spins 2.5 degrees per frame around the target. The spin ends once the yaw lands
-			// between 0 and 1 degree.
+			// within one step above 0, between 0 and 2.5 degrees.
 			transform.RotateAround(target.position, Vector3.down, 2.5f);
 			if(transform.localEulerAngles.y >= 0)
 			{
-				if(transform.localEulerAngles.y <= 1)
+				if(transform.localEulerAngles.y < 2.5f)
 				{
 					startingRotation = false;
 					posDiff = new Vector3(transform.localPosition.x - target.localPosition.x, transform.localPosition.y - target.localPosition.y, transform.localPosition.z - target.localPosition.z);

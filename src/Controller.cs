@@ -381,14 +381,14 @@ public class Controller : MonoBehaviour {
 	#endregion	
 	
 	/// <summary>
-	/// Reads only the first character after removing "iPhone OS ". For example, "iPhone OS 6.1"
-	/// gives 6, and TryParse leaves 0 when that character is not a digit.
+	/// Reads the major version after removing "iPhone OS ". For example, "iPhone OS 6.1" gives 6
+	/// and "iPhone OS 10.3" gives 10, and TryParse leaves 0 when it is not a number.
 	/// </summary>
 	public float iOSVersion {
 		get {
 			float version = -1;
 			string osVersion = SystemInfo.operatingSystem.Replace ("iPhone OS ", string.Empty);
-			float.TryParse (osVersion.Substring (0, 1), out version);
+			float.TryParse (osVersion.Split ('.')[0], out version);
 			return version;
 		}
 	}

@@ -30,7 +30,7 @@ public class DinosourScript : MonoBehaviour {
 			{
 				direc = transform.TransformDirection(Vector3.right);
 			}
-			transform.Translate(direc * Time.deltaTime * 4.0f);
+			transform.Translate(direc * Time.deltaTime * 4.0f, Space.World);
 		}
 	}
 	
@@ -48,7 +48,8 @@ public class DinosourScript : MonoBehaviour {
 			{
 				animation.Play("bite");
 			}
-			StartCoroutine(ToggleHit());
+			StopCoroutine("ToggleHit");
+			StartCoroutine("ToggleHit");
 			GoatController.SharedController().Hit(transform.name);
 		}
 	}

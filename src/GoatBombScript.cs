@@ -32,7 +32,8 @@ public class GoatBombScript : MonoBehaviour
 			effect.SetActive (true);
 			StartCoroutine(RemoveObject(1.5f));
 
-			StartCoroutine(EndExplosion(2.5f));
+			// On the game controller, as this bomb is gone before then.
+			GameController.SharedController().StartCoroutine(EndExplosion(2.5f));
 
 			StartCoroutine(StartExplosion());
 		}

@@ -356,7 +356,7 @@ public class GoatController : MonoBehaviour {
 	}
 	
 	public void BecomeIdle() {
-		if (!(state == GoatState.kGoatStateIdle || state == GoatState.kGoatStateDying || state == GoatState.kGoatStateDeath)) {
+		if (!(state == GoatState.kGoatStateIdle || state == GoatState.kGoatStateDying || (state == GoatState.kGoatStateDeath && hasDied))) {
 			state = GoatState.kGoatStateIdle;
 			SoundManager.SharedController().StopGoatMove();
 
@@ -878,7 +878,8 @@ public class GoatController : MonoBehaviour {
 			{
 				rider.SetActive(false);
 			}
-			if(Controller.SharedController().isProVersion || Controller.SharedController().GetRiderValue())
+			// As in Start: the rider shows with no Controller, or for pro with the rider value off.
+			if(!Controller.SharedController() || (Controller.SharedController().isProVersion && !Controller.SharedController().GetRiderValue()))
 			{
 				if(riderRagdoll)
 				{
@@ -946,7 +947,7 @@ public class GoatController : MonoBehaviour {
 		smileEffect.SetActive(false);
 		smileEffect.SetActive(true);
 		StopCoroutine("StopSmiley");
-		StartCoroutine(StopSmiley());
+		StartCoroutine("StopSmiley");
 	}
 	
 	IEnumerator StopSmiley() {

@@ -75,7 +75,7 @@ public class Huey : MonoBehaviour
 		{
 			// When stopped, pushes down until just below 0 and then goes kinematic so it rests
 			// there until StartCopter clears it.
-			if(transform.localPosition.y > -.1f)
+			if(!rigidbody.isKinematic)
 			{
 				rigidbody.AddForce(Vector3.down * 10f);
 				

@@ -28,7 +28,7 @@ public class MainMenuScript : MonoBehaviour
 		
 		// Pro hides both lock buttons and shows the toggle preset from GetRiderValue. Non-pro
 		// hides the toggle.
-		if(Controller.SharedController().isProVersion)
+		if(Controller.SharedController() && Controller.SharedController().isProVersion)
 		{
 			lockButton.SetActive(false);
 			lockButton2.SetActive(false);

@@ -92,6 +92,8 @@ public class PlaneScript : MonoBehaviour
 		canCheckForHit = true;
 		isExploding = false;
 		rigidbody.useGravity = false;
+		rigidbody.velocity = Vector3.zero;
+		rigidbody.angularVelocity = Vector3.zero;
 		collider.isTrigger = true;
 		
 		// Rotation cleared so the tumble does not carry into the next flight.

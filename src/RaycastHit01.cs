@@ -25,7 +25,7 @@ if ((Input.GetKeyDown(KeyCode.Space))||((Input.GetMouseButtonUp (0))&&((Time.tim
 	
 	
 	myray=Camera.main.ScreenPointToRay(Input.mousePosition);
-	Physics.Raycast(myray, out myhit,1000);
+	if (!Physics.Raycast(myray, out myhit,1000)) return;
 	print(myhit.point);
 	Quaternion rot =(Quaternion.LookRotation(myhit.normal));
 

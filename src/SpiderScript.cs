@@ -12,7 +12,7 @@ public class SpiderScript : MonoBehaviour
 	void Update () {
 		if(!isHit)
 		{
-			transform.Translate(-transform.forward * Time.deltaTime * 4f);
+			transform.Translate(-transform.forward * Time.deltaTime * 4f, Space.World);
 		}
 	}
 	
@@ -23,7 +23,8 @@ public class SpiderScript : MonoBehaviour
  			isHit = true;
 			animation.Stop();
 			animation.Play("attack");
-			StartCoroutine(ToggleHit());
+			StopCoroutine("ToggleHit");
+			StartCoroutine("ToggleHit");
 			GoatController.SharedController().Hit(transform.name);
 		}
 	}

@@ -131,7 +131,7 @@ public class VehicleScript : MonoBehaviour
 		}else{
 			StopCoroutine("MoveTrain");
 			StopCoroutine("Reset");
-			StartCoroutine(Reset());
+			StartCoroutine("Reset");
 			// isBeingHit keeps any pending MoveTrain from restarting this car.
 			isBeingHit = true;
 			shouldStop = true;

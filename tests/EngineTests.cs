@@ -13,8 +13,9 @@ public class EngineTests
 		animation.AddClip(new AnimationClip { name = "walk" }, "walk");
 		animation.AddClip(new AnimationClip { name = "attack" }, "attack");
 		spider.AddComponent<SpiderScript>();
+		spider.transform.rotation = Quaternion.Euler(0, 90, 0);
 		Engine.Run(0.5f);
-		Assert.True(spider.transform.position.z < 9);
+		Assert.True(spider.transform.position.x < 29);
 
 		spider.transform.position = new Vector3(10, 0.5f, 11);
 		Engine.Frame();

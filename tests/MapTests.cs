@@ -242,6 +242,8 @@ public class MapTests
 		Assert.NotNull(Host.Find("Dynamite(Clone)"));
 		Engine.Run(0.04f);
 		Assert.Null(Host.Find("Dynamite(Clone)"));
+		Engine.Run(1f);
+		Assert.Null(Host.Find("DynamiteEffect"));
 		Key(KeyCode.B);
 		Assert.Equal("5", Game.countingLabel.text);
 	}
@@ -316,8 +318,10 @@ public class MapTests
 		Assert.Equal(S.kGoatStateExplodingDown, Goat.State);
 		Engine.Run(0.1f);
 		Assert.Equal(S.kGoatStateDeath, Goat.State);
-		Engine.Run(1.32f);
+		// Its bounces touch the pipe again until 0.96 s; the effect shows 3 s from the last.
+		Engine.Run(2.22f);
 		Assert.True(Game.explosionEffect.activeSelf);
+		Assert.Equal(S.kGoatStateIdle, Goat.State);
 		Engine.Run(0.1f);
 		Assert.False(Game.explosionEffect.activeSelf);
 		Send("On_JoystickMove", Stick(1));
@@ -347,6 +351,11 @@ public class MapTests
 	[Fact]
 	public void CameraSpinsOrbitsEasesBackAndFollowsRagdoll()
 	{
+		// A yaw of 2 past a whole step ends the spin too.
+		Host.Load("GamePlayScene1");
+		Camera.main.transform.localEulerAngles = new Vector3(0, 92, 0);
+		Engine.Run(0.74f);
+		Assert.False(Camera.main.GetComponent<CameraScript>().startingRotation);
 		Menu(Desk);
 		Transform cam = Camera.main.transform, back = Goat.ragdollBack.transform;
 		CameraScript script = cam.GetComponent<CameraScript>();

@@ -131,7 +131,7 @@ public class MenuTests
 		Application.platform = Phone;
 		string app = "OpenURL: itms-apps://itunes.apple.com/app/id100000001";
 		string reviews = "OpenURL: itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?type=Purple+Software&id=100000001";
-		foreach (string[] os in new[] { new[] { "iPhone OS 7.0", app }, new[] { "iPhone OS 6.1", reviews }, new[] { "iPhone OS X", reviews } })
+		foreach (string[] os in new[] { new[] { "iPhone OS 7.0", app }, new[] { "iPhone OS 10.3", app }, new[] { "iPhone OS 6.1", reviews }, new[] { "iPhone OS X", reviews } })
 		{
 			SystemInfo.operatingSystem = os[0];
 			Assert.Equal(os[1], Host.Output(() => Host.Tap("Map4Button")).Trim());
@@ -186,12 +186,16 @@ public class MenuTests
 		Assert.True(toggle.value);
 		Go("Map1Button");
 		Assert.Null(Host.Find("Rider"));
+		GoatController.SharedController().CreateRagdoll();
+		Assert.Null(Host.Find("RiderRagdoll"));
 		Back();
 		Host.Find("RiderToggle").GetComponent<UIToggle>().value = false;
 		Host.Tap("RiderToggle");
 		Assert.Equal(0, PlayerPrefs.GetInt("Rider"));
 		Go("Map1Button");
 		Assert.NotNull(Host.Find("Rider"));
+		GoatController.SharedController().CreateRagdoll();
+		Assert.NotNull(Host.Find("RiderRagdoll"));
 	}
 
 	[Fact]

@@ -265,6 +265,10 @@ public class ViewerTests
 		Engine.Run(0.22f);
 		Input.SetMouseButton(0, false);
 		Engine.Frame();
+		// Space at the empty sky takes none.
+		Input.mousePosition = new Vector3(1280, 720, 0);
+		Input.Press(KeyCode.Space);
+		Engine.Frame();
 		Assert.Equal(3, BulletPool().childCount);
 	}
 

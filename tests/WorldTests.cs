@@ -205,11 +205,13 @@ public class WorldTests
 		Walks(lion, Vector3.left, "roar");
 		AnimalScript elephant = Beast().AddComponent<AnimalScript>();
 		elephant.animalType = AnimalScript.AnimalType.kElephant;
-		Walks(elephant, Vector3.back, "TuskComboAttack");
+		elephant.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Walks(elephant, Vector3.left, "TuskComboAttack");
 		Walks(Beast().AddComponent<DinosourScript>(), Vector3.left, "bite");
 		DinosourScript dino = Beast().AddComponent<DinosourScript>();
 		dino.type = DinosourScript.DinosourType.kDinosour2;
-		Walks(dino, Vector3.right, "attack");
+		dino.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Walks(dino, Vector3.back, "attack");
 	}
 
 	static GameObject Group(Vector3 at)
@@ -292,8 +294,11 @@ public class WorldTests
 		float x = plane.transform.position.x;
 		Engine.Run(0.5f);
 		Assert.True(plane.transform.position.x > x);
+		// Still falling when it is reset.
+		plane.transform.position += Vector3.up * 200;
 		Engine.Run(4.5f);
 		Assert.Equal(start, plane.transform.position);
+		Assert.Equal(Vector3.zero, body.velocity);
 		Engine.Run(1.2f);
 		Assert.True(plane.transform.position.x < 29);
 	}
@@ -301,7 +306,7 @@ public class WorldTests
 	static Huey Heli(bool upDown, Vector3 padAt)
 	{
 		GameObject heli = Scenes.Make("Huey", new Vector3(40, 0, 40));
-		heli.AddComponent<BoxCollider>().center = new Vector3(0, 0.51f, 0);
+		heli.AddComponent<BoxCollider>().center = new Vector3(0, 1.51f, 0);
 		heli.AddComponent<Rigidbody>();
 		Huey huey = heli.AddComponent<Huey>();
 		huey.OnlyUpDown = upDown;
@@ -327,7 +332,8 @@ public class WorldTests
 		Transform heli = Heli(true, new Vector3(15, 0.5f, 10)).transform;
 		Until(() => heli.position.y >= 8);
 		Until(() => heli.position.y <= 0);
-		Until(() => heli.position.y >= 8);
+		// Left on the way up, it falls past 0 faster than 0.1 a step.
+		Until(() => heli.position.y >= 6);
 		Goat.position = new Vector3(20, 0.6f, 10);
 		Until(() => heli.rigidbody.isKinematic);
 		Engine.Run(1f);

@@ -300,8 +300,15 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public void StopAllCoroutines() { Engine.routines.RemoveAll(r => r.owner == this && r.method == null); }
 
-		// The engine stops by name only coroutines started by name; none are, so this stops nothing.
-		public void StopCoroutine(string methodName) { }
+		// Started by name (with at most one argument), so StopCoroutine of that name stops it.
+		public Coroutine StartCoroutine(string methodName, object value = null)
+		{
+			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
+		}
+
+		// The engine stops by name only coroutines started by name.
+		public void StopCoroutine(string methodName) { Engine.routines.RemoveAll(r => r.owner == this && r.name == methodName); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{

@@ -53,6 +53,8 @@ namespace UnityEngine
 	{
 		public float mass = 1f;
 		public Vector3 velocity;
+		// Kept only: there is no rotation physics here.
+		public Vector3 angularVelocity;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public RigidbodyConstraints constraints;

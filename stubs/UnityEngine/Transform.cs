@@ -67,11 +67,14 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 
-		// In local space, as the engine's default.
+		// In local space unless Space.World is given, as in the engine.
 		public void Translate(Vector3 translation) { position += rotation * translation; }
+		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : rotation * translation; }
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 InverseTransformPoint(Vector3 point) { return Quaternion.Inverse(rotation) * (point - position); }
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 	}
+
+	public enum Space { World, Self }
 }
