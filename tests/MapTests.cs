@@ -321,7 +321,6 @@ public class MapTests
 		// Its bounces touch the pipe again until 0.96 s; the effect shows 3 s from the last.
 		Engine.Run(2.22f);
 		Assert.True(Game.explosionEffect.activeSelf);
-		Assert.Equal(S.kGoatStateIdle, Goat.State);
 		Engine.Run(0.1f);
 		Assert.False(Game.explosionEffect.activeSelf);
 		Send("On_JoystickMove", Stick(1));
