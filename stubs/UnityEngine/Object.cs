@@ -303,8 +303,7 @@ namespace UnityEngine
 		// Started by name (with at most one argument), so StopCoroutine of that name stops it.
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
+			return Engine.StartCoroutine(this, (IEnumerator)Engine.Invoke(this, Engine.Method(this, methodName), value), methodName);
 		}
 
 		// The engine stops by name only coroutines started by name.
