@@ -172,7 +172,7 @@ public class Controller : MonoBehaviour {
 		
 		if(scoreLabel == null)
 		{
-			scoreLabel =  GameObject.Find("ScoreLabel").GetComponent<UILabel>() as UILabel;
+			scoreLabel =  GameObject.Find("ScoreLabel").GetComponent<UILabel>();
 		}
 		scoreLabel.text = "High Score: " + GetScore();		
 	}

@@ -154,7 +154,7 @@ public class GoatController : MonoBehaviour {
 			{
 				if(transform.position.y > 5.5f)
 				{
-					transform.position = new Vector3(transform.position.x, (float)5.5, transform.position.z);
+					transform.position = new Vector3(transform.position.x, 5.5f, transform.position.z);
 				}
 			}
 			else

@@ -1,8 +1,6 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class TapHandler : MonoBehaviour {
-	private static Dictionary<string,int> dl; 
 	// Use this for initialization
 	void Start () {
 	
@@ -91,7 +89,7 @@ public class TapHandler : MonoBehaviour {
 			case "RiderToggle":
 				// Expects a UIToggle on this same object, whose current value becomes the rider
 				// setting.
-				UIToggle radioToggle = gameObject.GetComponent(typeof(UIToggle)) as UIToggle;
+				UIToggle radioToggle = gameObject.GetComponent<UIToggle>();
 				
 				print("value= " + radioToggle.value);
 				Controller.SharedController().SetRiderValue(radioToggle.value);
