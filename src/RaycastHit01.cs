@@ -27,14 +27,14 @@ if ((Input.GetKeyDown(KeyCode.Space))||((Input.GetMouseButtonUp (0))&&((Time.tim
 	myray=Camera.main.ScreenPointToRay(Input.mousePosition);
 	if (!Physics.Raycast(myray, out myhit,1000)) return;
 	print(myhit.point);
-	Quaternion rot =(Quaternion.LookRotation(myhit.normal));
+	Quaternion rot = Quaternion.LookRotation(myhit.normal);
 
 				// "bulletPool" is the pool that UIButtons rebuilds for each selected effect.
 				GameObjectPool pool = GameObjectPool.GetPool("bulletPool");
 				Transform bullet = pool.GetInstance(myhit.point);
 			
 
-			bullet.transform.localRotation=rot;
+			bullet.localRotation=rot;
 		}
 
 }

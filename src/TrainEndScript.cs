@@ -28,7 +28,7 @@ public class TrainEndScript : MonoBehaviour
 			// Stop all carts in the group of the one we collided with.
 			while (i < other.transform.parent.childCount) {
 				GameObject obj = other.transform.parent.GetChild(i).gameObject;
-				obj.gameObject.GetComponent<VehicleScript>().Stop(true);
+				obj.GetComponent<VehicleScript>().Stop(true);
 				i++;
 			}
 		}
@@ -43,7 +43,7 @@ public class TrainEndScript : MonoBehaviour
 			// Stop all carts in the group of the one we collided with.
 			while (i < other.transform.parent.childCount) {
 				GameObject obj = other.transform.parent.GetChild(i).gameObject;
-				obj.gameObject.GetComponent<VehicleScript>().Stop(true);
+				obj.GetComponent<VehicleScript>().Stop(true);
 				i++;
 			}
 		}

@@ -171,7 +171,7 @@ public class VehicleScript : MonoBehaviour
 			// own Reset.
 			while (i < transform.parent.childCount) {
 				GameObject obj = transform.parent.GetChild(i).gameObject;
-				obj.gameObject.GetComponent<VehicleScript>().Stop(false);
+				obj.GetComponent<VehicleScript>().Stop(false);
 				i++;
 			}
 
@@ -200,7 +200,7 @@ public class VehicleScript : MonoBehaviour
 			int i = 0;
 			while (i < transform.parent.childCount) {
 				GameObject obj = transform.parent.GetChild(i).gameObject;
-				obj.gameObject.GetComponent<VehicleScript>().Stop(false);
+				obj.GetComponent<VehicleScript>().Stop(false);
 				i++;
 			}
 			

@@ -20,7 +20,7 @@ public class particleFxTest : MonoBehaviour {
 		
 	 	UpdateUI=selectorArr[selected] ;
 		
-		guiText.text= UpdateUI.name.ToString ();
+		guiText.text= UpdateUI.name;
 		
 	}
 }
