@@ -87,7 +87,6 @@ public class CameraScript : MonoBehaviour {
 		if(isIndependent)
 		{
 			Vector3 pos = new Vector3(ragdoll.position.x + rPosDiff.x, ragdoll.position.y + rPosDiff.y, ragdoll.position.z + rPosDiff.z);
-			Vector3 rot = new Vector3(ragdoll.eulerAngles.x + rAngleDiff.x, ragdoll.eulerAngles.y + rAngleDiff.y, ragdoll.eulerAngles.z + rAngleDiff.z);
 			transform.position = pos;
 			transform.LookAt(ragdoll.position);
 		}

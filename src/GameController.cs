@@ -53,9 +53,7 @@ public class GameController : MonoBehaviour
 
         int minutes = (int)time / 60;
         int seconds = (int)time % 60;
-        string file1 = minutes.ToString("00");
-        string file2 = seconds.ToString("00");
-        timeLabel.text = "Time: " + file1 + ":" + file2;
+        timeLabel.text = "Time: " + minutes.ToString("00") + ":" + seconds.ToString("00");
         score = 0;
         msgLabel.gameObject.SetActive(false);
         bonusLabel.gameObject.SetActive(false);
@@ -191,9 +189,7 @@ public class GameController : MonoBehaviour
         {
             int minutes = (int)time / 60;
             int seconds = (int)time % 60;
-            string file1 = minutes.ToString("00");
-            string file2 = seconds.ToString("00");
-            timeLabel.text = "Time: " + file1 + ":" + file2;
+            timeLabel.text = "Time: " + minutes.ToString("00") + ":" + seconds.ToString("00");
         }
         else if (time <= 0)
         {

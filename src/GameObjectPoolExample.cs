@@ -9,6 +9,6 @@ public class GameObjectPoolExample : MonoBehaviour {
 
 	void Update() {
 		GameObjectPool pool = GameObjectPool.GetPool("Explosions");
-		Transform explosion = pool.GetInstance(Vector3.zero);
+		pool.GetInstance(Vector3.zero);
 	}
 }

@@ -47,10 +47,8 @@ public class HumanScript : MonoBehaviour {
 			{
 				if(IsGrounded() && isVisible && !isExploding)
 				{
-					float t = .1f;
-					
 					// Turns about a tenth of the remaining angle per second toward targetRotation.
-					transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(targetRotation), Time.deltaTime * t);
+					transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(targetRotation), Time.deltaTime * .1f);
 				}
 			}
 		}

@@ -65,7 +65,6 @@ public class PalletScript : MonoBehaviour
 				shouldMove = false;
 				moveUp = false;
 				standTime = 0f;
-				shouldMove = false;
 			}
 			else
 			{

@@ -59,7 +59,7 @@ public Texture showBtnTexture;
 			Destroy (GameObject.FindWithTag ("FXpool"));
 			
 			pool = new GameObject();
-			pool.name = "POOL "+testUpdate.name.ToString ();
+			pool.name = "POOL "+testUpdate.name;
 			pool.tag = "FXpool";
 			// The pool name and prefab are set before StartPooling is sent.
 			pool.AddComponent("GameObjectPool");
@@ -71,7 +71,7 @@ public Texture showBtnTexture;
 			// Shows the new effect's name, then places one instance at the origin as a preview.
 			FxObject.SendMessage("UiRefresh");
 			GameObjectPool gopool = GameObjectPool.GetPool("bulletPool");
-			Transform obj = gopool.GetInstance(Vector3.zero);
+			gopool.GetInstance(Vector3.zero);
 		}
 		
 		// Steps forward one effect, wrapping from the last index back to 0.
@@ -89,7 +89,7 @@ public Texture showBtnTexture;
 				Destroy (GameObject.FindWithTag ("FXpool"));
 			
 				pool = new GameObject();
-				pool.name = "POOL "+testUpdate.name.ToString();
+				pool.name = "POOL "+testUpdate.name;
 				pool.tag = "FXpool";
 				pool.AddComponent("GameObjectPool");
 				pool.GetComponent<GameObjectPool>()._poolName = "bulletPool";
@@ -99,7 +99,7 @@ public Texture showBtnTexture;
 			
 			FxObject.SendMessage("UiRefresh");
 			GameObjectPool gopool = GameObjectPool.GetPool("bulletPool");
-			Transform obj = gopool.GetInstance(Vector3.zero);
+			gopool.GetInstance(Vector3.zero);
 		}
 		
 		if(GUI.Button(new Rect(native_width/2,10,btnHeight/2,btnHeight),toggleManBtnTexture)){
