@@ -277,7 +277,7 @@ public class Controller : MonoBehaviour {
 		IncrementAchievementCount(gasTankKey, 10, achIds[0]);
 	}
 	
-	public void IncreaseSheepKey()
+	public void IncreaseSheepHit()
 	{
 		IncrementAchievementCount(sheepKey, 8, achIds[1]);
 	}

@@ -730,7 +730,7 @@ public class GoatController : MonoBehaviour {
 		SoundManager.SharedController().PlaySheepSound();
 			if(Controller.SharedController())
 			{
-				Controller.SharedController().IncreaseSheepKey();
+				Controller.SharedController().IncreaseSheepHit();
 			}
 		}
 		else if(name.Contains("Corn")){

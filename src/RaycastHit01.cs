@@ -5,7 +5,7 @@ public class RaycastHit01 : MonoBehaviour {
 	RaycastHit myhit;
 	Ray myray;
 	GameObject instantiated;
-	float temps;
+	float pressTime;
 
 	
 	// Update is called once per frame
@@ -16,12 +16,12 @@ public class RaycastHit01 : MonoBehaviour {
 				
 				// Records when the button went down so the release check below can tell a quick
 				// click from a drag.
-				temps=Time.time;
+				pressTime=Time.time;
 				
 			}
 
 // Space always fires; a mouse release fires only if it comes within 0.2 s of the press.
-if ((Input.GetKeyDown(KeyCode.Space))||((Input.GetMouseButtonUp (0))&&((Time.time-temps)<.2))) {
+if ((Input.GetKeyDown(KeyCode.Space))||((Input.GetMouseButtonUp (0))&&((Time.time-pressTime)<.2))) {
 	
 	
 	myray=Camera.main.ScreenPointToRay(Input.mousePosition);

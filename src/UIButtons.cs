@@ -38,7 +38,7 @@ public Texture showBtnTexture;
 		GameObject wall = GameObject.Find("wall");
 		GameObject wall1 = GameObject.Find("wall1");
 		int selectChange = FxObject.GetComponent<particleFxTest>().selected;
-		GameObject testUpdate=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
+		GameObject selectedEffect=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
 		
 		
 		// Steps back one effect, wrapping from index 0 to the last index.
@@ -47,24 +47,24 @@ public Texture showBtnTexture;
 			if(FxObject.GetComponent<particleFxTest>().selected==0){
 			selectChange  = FxObject.GetComponent<particleFxTest>().selectorArr.Length-1;
 			FxObject.GetComponent<particleFxTest>().selected = selectChange;
-			testUpdate=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
+			selectedEffect=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
 			}else{
 			// The compound assignment stores the lowered index and also returns it.
 			selectChange=FxObject.GetComponent<particleFxTest>().selected-=1;
 				
-				testUpdate=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
+				selectedEffect=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
 			}
 			
 			// Removes the pool that was built for the previous effect, found by its FXpool tag.
 			Destroy (GameObject.FindWithTag ("FXpool"));
 			
 			pool = new GameObject();
-			pool.name = "POOL "+testUpdate.name;
+			pool.name = "POOL "+selectedEffect.name;
 			pool.tag = "FXpool";
 			// The pool name and prefab are set before StartPooling is sent.
 			pool.AddComponent("GameObjectPool");
 			pool.GetComponent<GameObjectPool>()._poolName = "bulletPool";
-			pool.GetComponent<GameObjectPool>()._prefab = testUpdate.transform;
+			pool.GetComponent<GameObjectPool>()._prefab = selectedEffect.transform;
 			pool.SendMessage("StartPooling");
 			
 			
@@ -80,20 +80,20 @@ public Texture showBtnTexture;
 		if(FxObject.GetComponent<particleFxTest>().selected==FxObject.GetComponent<particleFxTest>().selectorArr.Length-1){
 				selectChange = 0;
 				FxObject.GetComponent<particleFxTest>().selected = selectChange;
-				testUpdate=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
+				selectedEffect=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
 		}else{
 				selectChange=FxObject.GetComponent<particleFxTest>().selected+=1;
-				testUpdate=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
+				selectedEffect=FxObject.GetComponent<particleFxTest>().selectorArr[selectChange];
 			}
 			
 				Destroy (GameObject.FindWithTag ("FXpool"));
 			
 				pool = new GameObject();
-				pool.name = "POOL "+testUpdate.name;
+				pool.name = "POOL "+selectedEffect.name;
 				pool.tag = "FXpool";
 				pool.AddComponent("GameObjectPool");
 				pool.GetComponent<GameObjectPool>()._poolName = "bulletPool";
-				pool.GetComponent<GameObjectPool>()._prefab = testUpdate.transform;
+				pool.GetComponent<GameObjectPool>()._prefab = selectedEffect.transform;
 				pool.SendMessage("StartPooling");
 				
 			
