@@ -81,10 +81,7 @@ public class Huey : MonoBehaviour
 				
 				if(transform.localPosition.y < 0)
 				{
-					if(!rigidbody.isKinematic)
-					{
-						rigidbody.isKinematic = true;
-					}
+					rigidbody.isKinematic = true;
 				}
 			}
 		}
